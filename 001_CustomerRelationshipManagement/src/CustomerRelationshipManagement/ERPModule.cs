@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Utility;
+using DataConnection = DBSynchronizer.Data_File;
 using CustomerRelationshipManagement;
 
 namespace CustomerRelationshipManagement

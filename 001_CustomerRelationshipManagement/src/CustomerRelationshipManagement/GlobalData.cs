@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Collections.Specialized;
 using AlriTra.EncryptData;
 using Utility;
+using DataConnection = DBSynchronizer.Data_File;
 
 namespace CustomerRelationshipManagement
 {

@@ -3,8 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
+using DataConnection = DBSynchronizer.Data_File;
 
 namespace CustomerRelationshipManagement
 {

@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace CustomerRelationshipManagement
+{
+    public class Reports : Form
+    {
+        public Reports()
+        {
+            this.Text = "Reports";
+        }
+    }
+}

@@ -1,0 +1,7 @@
+CREATE OR ALTER PROCEDURE dbo.spFinalDBConfigRun
+AS
+BEGIN
+    SET NOCOUNT ON
+    UPDATE TotalValidDays SET RemDays=DATEDIFF(dd, GETDATE(), EndDate)
+END
+GO
