@@ -206,17 +206,14 @@ namespace SqlServerStandIn
                     Done(context, cmd, cmd == 0 ? -1 : reader.RecordsAffected);
                     return;
                 }
-                // A computed column has no declared type: it is then told by its values.
                 ResultSet result = new ResultSet();
-                string[] declared = null;
                 while (reader.Read())
                 {
-                    if (declared == null) declared = Enumerable.Range(0, reader.FieldCount).Select(i => DeclaredType(reader, i)).ToArray();
                     object[] row = new object[reader.FieldCount];
                     reader.GetValues(row);
                     result.Rows.Add(row);
                 }
-                if (declared == null) declared = Enumerable.Range(0, reader.FieldCount).Select(i => DeclaredType(reader, i)).ToArray();
+                string[] declared = DeclaredTypes(command.CommandText, reader.FieldCount);
                 for (int i = 0; i < reader.FieldCount; i++)
                     result.Columns.Add(Values.ColumnOf(reader.GetName(i), declared[i], result.Rows.Select(r => r[i])));
                 context.Reply.Result(result);
@@ -224,10 +221,15 @@ namespace SqlServerStandIn
             }
         }
 
-        private static string DeclaredType(SqliteDataReader reader, int i)
+        /// <summary>The declared types of the result columns, with their lengths; null for a computed column.</summary>
+        private string[] DeclaredTypes(string sql, int count)
         {
-            try { return reader.GetDataTypeName(i); }
-            catch (InvalidOperationException) { return ""; }
+            string[] types = new string[count];
+            SQLitePCL.sqlite3_stmt statement;
+            if (SQLitePCL.raw.sqlite3_prepare_v2(connection.Handle, sql, out statement) == 0)
+                using (statement)
+                    for (int i = 0; i < count; i++) types[i] = SQLitePCL.raw.sqlite3_column_decltype(statement, i).utf8_to_string();
+            return types;
         }
 
         private SqliteCommand Command(string sql, IEnumerable<Token> tokens, Context context)

@@ -153,8 +153,10 @@ namespace SqlServerStandIn
             while (reader.BaseStream.Position < reader.BaseStream.Length)
             {
                 string name = Encoding.Unicode.GetString(reader.ReadBytes(reader.ReadByte() * 2));
-                reader.ReadByte(); // status flags
-                parameters.Add(new KeyValuePair<string, object>(name, TypeReader.ReadValue(reader)));
+                byte status = reader.ReadByte();
+                object value = TypeReader.ReadValue(reader);
+                // A parameter sent with the default flag takes the procedure's own default.
+                if ((status & 0x02) == 0) parameters.Add(new KeyValuePair<string, object>(name, value));
             }
             executor.RunRpc(procedure, parameters, reply);
         }

@@ -52,7 +52,7 @@ namespace SqlServerStandIn
         public static Column ColumnOf(string name, string declared, IEnumerable<object> values)
         {
             string d = (declared ?? "").ToLowerInvariant();
-            Match args = Regex.Match(d, @"\((\d+)\s*(?:,\s*(\d+))?\)");
+            Match args = Regex.Match(d, @"\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\)");
             Column c = new Column(name, ColumnKind.NVarChar);
             List<object> present = values.Where(v => v != null && !(v is DBNull)).ToList();
             if (d.StartsWith("bigint")) c.Kind = ColumnKind.BigInt;
