@@ -19,8 +19,8 @@ namespace Utility
         {
             string line = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " : " + where + " : " + message;
             if (stackTrace != null)
-                line += " : " + stackTrace.Replace(Environment.NewLine, " ");
-            File.AppendAllText(file, line + Environment.NewLine);
+                line += " : " + stackTrace;
+            File.AppendAllText(file, line.Replace('\r', ' ').Replace('\n', ' ') + Environment.NewLine);
         }
     }
 
