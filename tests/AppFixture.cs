@@ -86,12 +86,13 @@ namespace Tests
             }
         }
 
-        public static object Scalar(string database, string sql)
+        public static object Scalar(string database, string sql, params SqlParameter[] parameters)
         {
             using (SqlConnection connection = new SqlConnection(ConnectionString(database)))
             using (SqlCommand command = new SqlCommand(sql, connection))
             {
                 connection.Open();
+                command.Parameters.AddRange(parameters);
                 return command.ExecuteScalar();
             }
         }

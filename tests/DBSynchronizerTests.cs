@@ -41,7 +41,7 @@ namespace Tests
 
         private static bool TableExists(string database, string table)
         {
-            return !(AppFixture.Scalar(database, "SELECT OBJECT_ID('" + table + "')") is DBNull);
+            return !(AppFixture.Scalar(database, "SELECT OBJECT_ID(@table)", new System.Data.SqlClient.SqlParameter("@table", table)) is DBNull);
         }
 
         [Fact]
