@@ -75,25 +75,24 @@ namespace Tests
             return "Data Source=" + Server + ";Initial Catalog=" + database + ";User Id=sa;Password=sbs;";
         }
 
-        public static int Execute(string database, string sql, params SqlParameter[] parameters)
+        public static object Execute(string database, string sql, params SqlParameter[] parameters)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString(database)))
-            using (SqlCommand command = new SqlCommand(sql, connection))
-            {
-                connection.Open();
-                command.Parameters.AddRange(parameters);
-                return command.ExecuteNonQuery();
-            }
+            return Run(database, sql, parameters, command => command.ExecuteNonQuery());
         }
 
         public static object Scalar(string database, string sql, params SqlParameter[] parameters)
         {
+            return Run(database, sql, parameters, command => command.ExecuteScalar());
+        }
+
+        private static object Run(string database, string sql, SqlParameter[] parameters, Func<SqlCommand, object> execute)
+        {
             using (SqlConnection connection = new SqlConnection(ConnectionString(database)))
             using (SqlCommand command = new SqlCommand(sql, connection))
             {
                 connection.Open();
                 command.Parameters.AddRange(parameters);
-                return command.ExecuteScalar();
+                return execute(command);
             }
         }
 

@@ -3,7 +3,6 @@
 // SERVERPROPERTY, OBJECT_ID, statements without semicolons, variables, procedures).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
