@@ -56,9 +56,9 @@ namespace Tests
                 Assert.True(reader.Read());
                 Assert.Equal("first", reader["Note"]);
             }
-            // Fewer values than parameters: the rest keep no value, so the procedure's default applies.
-            DBTask.ExecuteNonQuery(conn, "spTaskAdd", 2, 1m);
-            Assert.Equal("none", AppFixture.Scalar("SBS", "SELECT Note FROM TaskProc WHERE ID = 2"));
+            // A null value reaches the procedure as SQL NULL, not as a parameter left out.
+            DBTask.ExecuteNonQuery(conn, "spTaskAdd", 2, null, "second");
+            Assert.IsType<DBNull>(AppFixture.Scalar("SBS", "SELECT Amount FROM TaskProc WHERE ID = 2"));
         }
 
         [Fact]

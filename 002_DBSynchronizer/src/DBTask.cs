@@ -54,9 +54,8 @@ namespace DBSynchronizer
         }
 
         /// <summary>
-        /// An InputOutput parameter with a null Value is given DBNull, so SqlClient sends SQL NULL
-        /// instead of treating the parameter as not supplied. Input parameters are attached
-        /// unchanged.
+        /// An Input or InputOutput parameter with a null Value is given DBNull, so SqlClient sends
+        /// SQL NULL instead of treating the parameter as not supplied.
         /// </summary>
         public static void AttachParameters(SqlCommand command, SqlParameter[] commandParameters)
         {
@@ -66,7 +65,7 @@ namespace DBSynchronizer
             foreach (SqlParameter p in commandParameters)
             {
 
-                if (p.Direction == ParameterDirection.InputOutput && p.Value == null)
+                if ((p.Direction == ParameterDirection.InputOutput || p.Direction == ParameterDirection.Input) && p.Value == null)
                 {
                     p.Value = DBNull.Value;
                 }
@@ -109,7 +108,7 @@ namespace DBSynchronizer
 
         /// <summary>
         /// Binds the command to the shared Trans_conn and the current static transaction. Errors
-        /// are logged, not thrown, so the caller goes on with a partly prepared command.
+        /// are logged and thrown on to the caller.
         /// </summary>
         public static void PrepareCommand(SqlCommand command, SqlConnection connection, CommandType commandType, string commandText, SqlParameter[] commandParameters)
         
@@ -141,7 +140,7 @@ namespace DBSynchronizer
             catch (Exception e)
             {
                 ErrorLog.WriteToFile(Data_File.errorFile, "DBTask : GetSpParameterSet", e.Message);
-                
+                throw;
             }
             
             return;
