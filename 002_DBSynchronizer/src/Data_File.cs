@@ -135,7 +135,7 @@ namespace DBSynchronizer
                     // keeps it a valid bracketed identifier.
                     backupCommandText += "BACKUP DATABASE [" + dbCon.Database.Replace("]", "]]") + "] TO  \r\n"; 
                     backupCommandText += "DISK = @name \r\n";
-                    backupCommandText += " WITH NOFORMAT, INIT,  NAME = N'SBS-Full Database Backup'', SKIP, NOREWIND, NOUNLOAD,  STATS = 10'  \r\n";
+                    backupCommandText += " WITH NOFORMAT, INIT,  NAME = N'SBS-Full Database Backup', SKIP, NOREWIND, NOUNLOAD,  STATS = 10  \r\n";
                     SqlCommand dbCmd = new SqlCommand(backupCommandText, dbCon);
                     dbCmd.Parameters.AddWithValue("@backupPath", _path + "\\" + _backupFileName);
 
