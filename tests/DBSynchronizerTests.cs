@@ -95,6 +95,12 @@ namespace Tests
         {
             string root = Scripts("A/One/1.sql", "CREATE TABLE NormalOne (ID int)\nGO\nINSERT INTO NormalOne VALUES (1)\ngo\n",
                 "B/Two/2.sql", "CREATE TABLE NormalTwo (ID int)", "A/NotRun.sql", "CREATE TABLE NotRun (ID int)");
+            // Enough top-level folders to carry a progress share of 100 points past the bar's end.
+            for (int n = 0; n < 40; n++)
+            {
+                Directory.CreateDirectory(Path.Combine(root, "Many" + n, "Sub"));
+                File.WriteAllText(Path.Combine(root, "Many" + n, "Sub", "x.sql"), "SELECT " + n);
+            }
             FrmDBSynchronizer form = Open();
             try
             {
@@ -120,9 +126,8 @@ namespace Tests
                 Ui.Choose(Ui.Find<RadioGroup>(form, "rgExecutionType"), "Normal Execution");
                 Text(form, "txtScriptPath").Text = root;
                 System.Collections.Generic.List<string> boxes = Proceed(form);
-                Assert.Equal(2, boxes.Count);
-                Assert.Contains("NOT", boxes[0]);
-                Assert.Equal("DB Updated Successfully", boxes[1]);
+                Assert.Contains("NOT", Assert.Single(boxes));
+                Assert.Equal("&Proceed", Ui.Find<Button>(form, "btnProceed").Text);
                 Assert.Equal(4, AppFixture.Log("errorlog.txt").Substring(logged).Split('\n').Count(line => line.Contains("bad.sql")));
                 Assert.Equal(1, Convert.ToInt32(AppFixture.Scalar("SBS", "SELECT COUNT(*) FROM FailOne")));
                 Assert.Equal(999, Convert.ToInt32(AppFixture.Scalar("SBS", "SELECT RemDays FROM TotalValidDays")));
@@ -150,10 +155,8 @@ namespace Tests
                     string text = control.Text;
                     control.Text = " ";
                     Assert.Equal(new[] { field[1] }, Proceed(form));
+                    Assert.Equal("&Proceed", Ui.Find<Button>(form, "btnProceed").Text);
                     control.Text = text;
-                    // Changing Create/Update DB turns the button back from Exit to Proceed.
-                    Ui.Choose(create, "Create DB");
-                    Ui.Choose(create, "Update DB");
                 }
                 Ui.Choose(create, "Create DB");
                 Ui.Find<CheckEdit>(form, "chkDefault").Checked = false;
@@ -172,8 +175,6 @@ namespace Tests
             {
                 File.Move(package, package + ".away");
                 Assert.Equal(new[] { "Can't Get .dat File From Application Path." }, Proceed(form));
-                Ui.Choose(Ui.Find<RadioGroup>(form, "radCreate"), "Create DB");
-                Ui.Choose(Ui.Find<RadioGroup>(form, "radCreate"), "Update DB");
                 Ui.Choose(Ui.Find<RadioGroup>(form, "rgExecutionType"), "Normal Execution");
                 Text(form, "txtScriptPath").Text = root;
                 Text(form, "txtDBName").Text = "NoSuchDatabase";

@@ -106,13 +106,21 @@ namespace DBSynchronizer
         {
             this.picStart.Visible = false;
             this.picCompanyDB.Visible = true;
-            // The button text acts as the state: Proceed starts a run and Exit quits.
+            // The button text acts as the state: Proceed starts a run and Exit quits. After a failed
+            // check or run it reads Proceed again, so the next click retries.
             if (this.btnProceed.Text == "&Proceed")
             {
                 this.validateControls();
-                this.btnProceed.Text = "E&xit";
-                this.picCompanyDB.Visible = false;
-                this.picCompleted.Visible = true;
+                if (isGotError)
+                {
+                    this.btnProceed.Text = "&Proceed";
+                }
+                else
+                {
+                    this.btnProceed.Text = "E&xit";
+                    this.picCompanyDB.Visible = false;
+                    this.picCompleted.Visible = true;
+                }
             }
             else if (this.btnProceed.Text == "E&xit")
             {
@@ -122,9 +130,10 @@ namespace DBSynchronizer
 
         private void validateControls()
         {
-            // The button reads Exit from here on, so the next click closes the application unless
-            // radCreate is changed, which resets it to Proceed.
+            // The button reads Exit while the run goes on. isGotError stays set unless runSQL runs,
+            // so a failed check counts as a failed run.
             this.btnProceed.Text = "E&xit";
+            isGotError = true;
             // Both groups stay locked while validation and the run proceed, and are re-enabled at
             // the end whatever the outcome.
             this.rgFileType.Enabled = false;
@@ -208,6 +217,7 @@ namespace DBSynchronizer
                         }
                         catch (Exception ex)
                         {
+                            isGotError = true;
                             MessageBox.Show("Error While Update Final Run", "AlriTra Alert", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             ErrorLog.WriteToFile(fileName, "DBVersion Update : ", ex.Message, ex.StackTrace);
                         }
@@ -354,9 +364,11 @@ namespace DBSynchronizer
                             {
                                 // Per-file progress scales the file index k by the folder counter
                                 // l over folders times files. With 4 top folders, l = 2, 5 files
-                                // and k = 3, that is 6 / 20 = 0.3, so the bar shows 3 + 30 = 33.
+                                // and k = 3, that is 6 / 20 = 0.3, so the bar shows 3 + 29 = 32.
+                                // The share is of the 97 points above the start value 3, so the
+                                // bar never passes 100.
                                 decimal i = Convert.ToDecimal(k * l) / (dirs.Length * files.Length);
-                                progress.Value = 3 + Convert.ToInt16(i * 100);
+                                progress.Value = 3 + Convert.ToInt16(i * 97);
                             }
                             // This keeps the form repainting during a long run. validateControls
                             // disables both radio groups beforehand so the paths used here cannot
@@ -368,11 +380,11 @@ namespace DBSynchronizer
                     if (l < dirs.Length)
                     {
                         // After a top-level folder finishes, the bar jumps to that folder's share
-                        // of the whole. For example, l = 2 of 4 gives 0.5, so the bar shows 53.
-                        // Convert.ToInt16 rounds to the nearest value, with ties going to the even
-                        // number.
+                        // of the whole. For example, l = 2 of 4 gives 0.5 of 97, so the bar shows
+                        // 51. Convert.ToInt16 rounds to the nearest value, with ties going to the
+                        // even number.
                         decimal i = Convert.ToDecimal(l) / dirs.Length;
-                        progress.Value = 3 + Convert.ToInt16(i * 100);
+                        progress.Value = 3 + Convert.ToInt16(i * 97);
                     }
 
                     l++;
@@ -381,9 +393,11 @@ namespace DBSynchronizer
                 progress.Value = 100;
                 this.sqlConnection.Close();
                 // Settings are saved only after every folder is processed without an outer
-                // exception. Failed batches do not prevent the save.
+                // exception. Failed batches do not prevent the save, but the success message is
+                // shown only when no batch failed.
                 this.saveSettings();
-                MessageBox.Show("DB Updated Successfully");
+                if (!isGotError)
+                    MessageBox.Show("DB Updated Successfully");
                 this.progress.Visible = true;
                 this.progress.Value = 0;
 
@@ -391,6 +405,8 @@ namespace DBSynchronizer
             catch (Exception exception)
             {
                 isGotError = true;
+                if (this.sqlConnection != null)
+                    this.sqlConnection.Close();
                 ErrorLog.WriteToFile(fileName, "Update DB", exception.Message);
                 ErrorLog.WriteToFile(fileName, "Update DB", exception.StackTrace);
                 MessageBox.Show(exception.Message);
@@ -663,11 +679,14 @@ namespace DBSynchronizer
                 txtUserName.Text = User;
 
                 // Bat mode shows the package file path when it exists, otherwise a prompt text in
-                // the same box.
-                if (File.Exists(commonFolder))
-                    this.txtScriptPath.Text = commonFolder;
-                else
-                    this.txtScriptPath.Text = "Provide Execution File For DBSynchronizer";
+                // the same box. In Normal mode the folder the user entered stays.
+                if (isnull(Convert.ToString(rgExecutionType.EditValue), "") == "Bat File Execution")
+                {
+                    if (File.Exists(commonFolder))
+                        this.txtScriptPath.Text = commonFolder;
+                    else
+                        this.txtScriptPath.Text = "Provide Execution File For DBSynchronizer";
+                }
             }
             catch (Exception ex)
             {
@@ -685,6 +704,8 @@ namespace DBSynchronizer
             {
                 string vComputerName = Environment.MachineName;
                 DataTable dt = df.GetDataByCommandText("SELECT SERVERPROPERTY('ServerName') AS ServerName, SERVERPROPERTY('InstanceName') AS InstanceName");
+                // The list is filled anew on each call, so F2 does not add the names again.
+                cmbServerName.Properties.Items.Clear();
 
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -694,12 +715,14 @@ namespace DBSynchronizer
                     {
                         // A default instance returns a null InstanceName, and "as string" turns
                         // that null into null, so only a named instance gets the server\instance
-                        // entry.
+                        // entry. For a default instance that entry is the server name itself,
+                        // which is then not added twice.
                         if (dt.Rows[i]["InstanceName"] as string != null)
                             cmbServerName.Properties.Items.Add(dt.Rows[i]["ServerName"] + @"\" + dt.Rows[i]["InstanceName"]);
                         else
                             cmbServerName.Properties.Items.Add(string.Concat(dt.Rows[i]["ServerName"], dt.Rows[i]["InstanceName"]));
-                        cmbServerName.Properties.Items.Add(dt.Rows[i]["ServerName"]);
+                        if (!cmbServerName.Properties.Items.Contains(dt.Rows[i]["ServerName"]))
+                            cmbServerName.Properties.Items.Add(dt.Rows[i]["ServerName"]);
                         cmbServerName.Properties.ReadOnly = false;
                     }
                 }
