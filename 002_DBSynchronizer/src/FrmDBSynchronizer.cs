@@ -58,7 +58,7 @@ namespace DBSynchronizer
         private Panel panel2;
         private Panel panel3;
         private Panel panel4;
-        private Label labPOSTaxSlab;
+        private Label labTitle;
         private SimpleButton btnExit;
 
         private IContainer components = null;
@@ -924,7 +924,7 @@ namespace DBSynchronizer
             this.panel2 = new Panel();
             this.panel3 = new Panel();
             this.panel4 = new Panel();
-            this.labPOSTaxSlab = new Label();
+            this.labTitle = new Label();
             this.btnExit = new SimpleButton();
             ((ISupportInitialize)(this.radCreate.Properties)).BeginInit();
             ((ISupportInitialize)(this.picCompanyDB)).BeginInit();
@@ -1301,17 +1301,17 @@ namespace DBSynchronizer
             this.panel4.Size = new Size(747, 270);
             this.panel4.TabIndex = 101;
             // 
-            // labPOSTaxSlab
+            // labTitle
             // 
-            this.labPOSTaxSlab.AutoSize = true;
-            this.labPOSTaxSlab.BackColor = Color.Transparent;
-            this.labPOSTaxSlab.Font = new Font("Segoe UI", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.labPOSTaxSlab.ForeColor = Color.FromArgb(58, 58, 89);
-            this.labPOSTaxSlab.Location = new Point(43, 14);
-            this.labPOSTaxSlab.Name = "labPOSTaxSlab";
-            this.labPOSTaxSlab.Size = new Size(215, 25);
-            this.labPOSTaxSlab.TabIndex = 102;
-            this.labPOSTaxSlab.Text = "DataBase Synchronizer";
+            this.labTitle.AutoSize = true;
+            this.labTitle.BackColor = Color.Transparent;
+            this.labTitle.Font = new Font("Segoe UI", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.labTitle.ForeColor = Color.FromArgb(58, 58, 89);
+            this.labTitle.Location = new Point(43, 14);
+            this.labTitle.Name = "labTitle";
+            this.labTitle.Size = new Size(215, 25);
+            this.labTitle.TabIndex = 102;
+            this.labTitle.Text = "DataBase Synchronizer";
             // 
             // btnExit
             // 
@@ -1334,7 +1334,7 @@ namespace DBSynchronizer
             this.BackgroundImageLayout = ImageLayout.Stretch;
             this.ClientSize = new Size(839, 548);
             this.Controls.Add(this.btnExit);
-            this.Controls.Add(this.labPOSTaxSlab);
+            this.Controls.Add(this.labTitle);
             this.Controls.Add(this.panel4);
             this.Controls.Add(this.panel3);
             this.Controls.Add(this.panel2);
