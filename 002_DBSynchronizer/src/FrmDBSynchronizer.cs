@@ -256,11 +256,11 @@ namespace DBSynchronizer
             try
             {
                 this.progress.Value = 20;
-                string str2 = " use master";
-                new SqlCommand(str2, this.sqlConnection).ExecuteNonQuery();
+                string commandText = " use master";
+                new SqlCommand(commandText, this.sqlConnection).ExecuteNonQuery();
                 this.progress.Value = 40;
-                str2 = "RESTORE DATABASE [AlriTra] FROM  DISK = N'' WITH  FILE = 1,  NOUNLOAD,  REPLACE,  STATS = 10";
-                new SqlCommand(str2, this.sqlConnection).ExecuteNonQuery();
+                commandText = "RESTORE DATABASE [AlriTra] FROM  DISK = N'' WITH  FILE = 1,  NOUNLOAD,  REPLACE,  STATS = 10";
+                new SqlCommand(commandText, this.sqlConnection).ExecuteNonQuery();
                 this.progress.Value = 100;
                 this.progress.Visible = true;
                 MessageBox.Show("DB Restore Completed Successfully");
@@ -283,37 +283,34 @@ namespace DBSynchronizer
                 string connectionString = "Data Source=" + this.cmbServerName.Text.Trim() + ";Initial Catalog=" + this.txtDBName.Text.Trim() + ";User Id=" + this.txtUserName.Text.Trim() + ";Password=" + this.txtPassword.Text.Trim();
                 this.sqlConnection = new SqlConnection(connectionString);
                 this.sqlConnection.Open();
-                string txtScriptPathPath = "";
+                string scriptPath = "";
                 if (isnull(Convert.ToString(rgExecutionType.EditValue), "") == "Bat File Execution")
                 {
-                    txtScriptPathPath = Application.StartupPath + "\\DBSynchronizer";
+                    scriptPath = Application.StartupPath + "\\DBSynchronizer";
                     if (isnull(Convert.ToString(rgFileType.EditValue), "") == "Client")
-                        txtScriptPathPath = txtScriptPathPath + "\\DBSynchronizerFolder";
+                        scriptPath = scriptPath + "\\DBSynchronizerFolder";
                 }
                 else
                 {
-                    txtScriptPathPath = this.txtScriptPath.Text;
+                    scriptPath = this.txtScriptPath.Text;
                 }
 
-                DirectoryInfo dir = new DirectoryInfo(txtScriptPathPath);
-                DirectoryInfo[] dirs = null;
-                dirs = dir.GetDirectories();
+                DirectoryInfo dir = new DirectoryInfo(scriptPath);
+                DirectoryInfo[] dirs = dir.GetDirectories();
                 progress.Value = 3;
                 int l = 1;
                 bool messageShown = false;
 
                 foreach (var subdir in dirs)
                 {
-                    DirectoryInfo[] subsubdirs = null;
-                    subsubdirs = subdir.GetDirectories();
+                    DirectoryInfo[] subsubdirs = subdir.GetDirectories();
 
                     // Only .sql files two levels below the script root are run. Files in the root
                     // or in its direct subfolders are ignored. Order follows what the file system
                     // returns; nothing here sorts it.
                     foreach (var subsubdir in subsubdirs)
                     {
-                        FileInfo[] files = null;
-                        files = subsubdir.GetFiles("*.sql");
+                        FileInfo[] files = subsubdir.GetFiles("*.sql");
                         int k = 0;
 
                         // A folder with no .sql files never enters this loop, so files.Length is
@@ -452,11 +449,11 @@ namespace DBSynchronizer
                 string filePrefix = (txtDBFilePath.Text.Trim() + "\\" + dbName).Replace("'", "''");
                 // The new database starts at 5 MB of data and 2 MB of log, and each file grows by
                 // 1 MB at a time.
-                string str2 = " CREATE DATABASE " + quotedName + " ON PRIMARY " +
+                string commandText = " CREATE DATABASE " + quotedName + " ON PRIMARY " +
                     " (NAME = " + quotedName + ",  FILENAME = '" + filePrefix + ".mdf',  SIZE = 5MB, FILEGROWTH =1024KB) " +
                     " LOG ON (NAME =" + quotedLogName + ",  FILENAME = '" + filePrefix + "_log.ldf',  SIZE = 2MB,  FILEGROWTH =1024KB) ";
 
-                SqlCommand command = new SqlCommand(str2, conn);
+                SqlCommand command = new SqlCommand(commandText, conn);
                 try
                 {
                     conn.Open();
@@ -659,31 +656,27 @@ namespace DBSynchronizer
                 Data_File df = new Data_File();
                 DBTask dbTask = new DBTask();
                 string connStr = "";
-                string commonFolder = "";
+                string packagePath = "";
                 // Only Client supplies a connection string and a package path. Other types parse
                 // an empty connection string.
                 if (isnull(Convert.ToString(rgFileType.EditValue), "") == "Client")
                 {
                     connStr = Data_File.dbConn;
-                    commonFolder = Application.StartupPath + "\\" + Global_Data.App_Client_DBConfigFileName;
+                    packagePath = Application.StartupPath + "\\" + Global_Data.App_Client_DBConfigFileName;
                 }
 
-                SqlConnectionStringBuilder B = new SqlConnectionStringBuilder(connStr);
-                string DataSource = B.DataSource;
-                string InitialCatalog = B.InitialCatalog;
-                string User = B.UserID;
-                string Pass = B.Password;
-                cmbServerName.Text = DataSource;
-                txtDBName.Text = InitialCatalog;
-                txtPassword.Text = Pass;
-                txtUserName.Text = User;
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connStr);
+                cmbServerName.Text = builder.DataSource;
+                txtDBName.Text = builder.InitialCatalog;
+                txtPassword.Text = builder.Password;
+                txtUserName.Text = builder.UserID;
 
                 // Bat mode shows the package file path when it exists, otherwise a prompt text in
                 // the same box. In Normal mode the folder the user entered stays.
                 if (isnull(Convert.ToString(rgExecutionType.EditValue), "") == "Bat File Execution")
                 {
-                    if (File.Exists(commonFolder))
-                        this.txtScriptPath.Text = commonFolder;
+                    if (File.Exists(packagePath))
+                        this.txtScriptPath.Text = packagePath;
                     else
                         this.txtScriptPath.Text = "Provide Execution File For DBSynchronizer";
                 }
@@ -740,10 +733,8 @@ namespace DBSynchronizer
             {
                 // Because FileInfo.DirectoryName strips the DataPath leaf, the default location
                 // for database files is the startup folder itself.
-                string Path = Application.StartupPath + @"\\DataPath";
-                FileInfo f1 = new FileInfo(Path + "");
-                string dir = f1.DirectoryName;
-                this.txtDBFilePath.Text = dir;
+                FileInfo dataPath = new FileInfo(Application.StartupPath + @"\\DataPath");
+                this.txtDBFilePath.Text = dataPath.DirectoryName;
             }
             else
             {
@@ -804,10 +795,8 @@ namespace DBSynchronizer
         {
             if (chkDefault.Checked)
             {
-                string Path = Application.StartupPath + @"\\DataPath";
-                FileInfo f1 = new FileInfo(Path + "");
-                string dir = f1.DirectoryName;
-                this.txtDBFilePath.Text = dir;
+                FileInfo dataPath = new FileInfo(Application.StartupPath + @"\\DataPath");
+                this.txtDBFilePath.Text = dataPath.DirectoryName;
                 txtDBFilePath.ReadOnly = true;
             }
             else
@@ -869,7 +858,6 @@ namespace DBSynchronizer
             {
                 // Use the selected path of the user.
                 this.txtDBFilePath.Text = folderBrowserDialog1.SelectedPath;
-                Environment.SpecialFolder rootFolder = folderBrowserDialog1.RootFolder;
             }
 
         }
