@@ -61,12 +61,12 @@ namespace DBSynchronizer
         {
 
 
-            SqlParameter paramfrom = new SqlParameter(input_p, SqlDbType.Decimal);
-            paramfrom.Precision = precision;
-            paramfrom.Scale = scale;
-            paramfrom.Value = Convert.ToDecimal(input_v);
+            SqlParameter parameter = new SqlParameter(input_p, SqlDbType.Decimal);
+            parameter.Precision = precision;
+            parameter.Scale = scale;
+            parameter.Value = input_v;
 
-            return paramfrom;
+            return parameter;
         }
         /// <summary>
         /// Opens its own connection for each call instead of the shared DBTask connection. On any
@@ -106,16 +106,11 @@ namespace DBSynchronizer
                  // to C:\Apps\SBS\SBS_Backup\.
                  string _path = Directory.GetParent(Application.StartupPath).FullName;
                 _path = Path.Combine(_path, "SBS_Backup\\");
-                bool IsExists = Directory.Exists(_path);
-
                 // SQL Server resolves the DISK path on the server. This local folder receives the
                 // file only when the server sees the same path.
-                if (!IsExists)
+                if (!Directory.Exists(_path))
                     Directory.CreateDirectory(_path);
 
-                string connectionString = dbConn;
-            
-           
                 // hh is a 12-hour clock, so the tt marker keeps morning and afternoon names apart.
                 // Two backups in the same second get the same name, and INIT overwrites the file.
                 string _backupFileName = "SBS_DBBackup_" + System.DateTime.Now.ToString("dd-MM-yyyy_hh-mm-ss_tt") + ".bak";
@@ -123,7 +118,7 @@ namespace DBSynchronizer
 
                 DataTable dataTable = new DataTable();
 
-                using (SqlConnection dbCon = new SqlConnection(connectionString))
+                using (SqlConnection dbCon = new SqlConnection(dbConn))
                 {
                      string backupCommandText = "";
                     backupCommandText += "               USE [msdb] \r\n";

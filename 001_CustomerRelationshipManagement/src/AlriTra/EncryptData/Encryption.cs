@@ -208,8 +208,7 @@ namespace AlriTra.EncryptData
         /// <param name="PrivateKey">Private key use by User.</param>
         public static char[] GetNACList(string TextToBeEncrypted, string PrivateKey)
         {
-            char[] nac = Decrypt(TextToBeEncrypted, PrivateKey).ToCharArray();
-            return nac;
+            return Decrypt(TextToBeEncrypted, PrivateKey).ToCharArray();
         }
     }
 }
